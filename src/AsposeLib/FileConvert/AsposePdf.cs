@@ -1,0 +1,9 @@
+namespace FileConvert
+{
+    class AsposePdf
+    {
+        public AsposePdf()
+        {
+        }
+    }
+}
