@@ -275,7 +275,7 @@ namespace FileConvert
         {
             try
             {
-                string license = FileTools.CShareMapFile.GetLicense();
+                string license = FileTools.CIniFile.ReadLicense();
                 Stream stream = new MemoryStream(Convert.FromBase64String(license));
                 new Aspose.Pdf.License().SetLicense(stream);
                 stream.Position = 0L;

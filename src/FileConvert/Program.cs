@@ -3,26 +3,18 @@ using System;
 using System.IO;
 using Aspose.Pdf.Facades;
 using Aspose.Cells;
-using Aspose.Cells.Charts;
 using Aspose.Words;
 using Aspose.Words.Saving;
-using Aspose.Words.Settings;
 using Aspose.Pdf;
 using Aspose.Pdf.Text;
-using PdfColor = Aspose.Pdf.Color;
 using Color = System.Drawing.Color;
 using SaveFormat = Aspose.Cells.SaveFormat;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Net.NetworkInformation;
-using Aspose.Cells.Drawing;
 using Aspose.Words.Drawing;
-using Aspose.Words.Drawing.Charts;
-using FillType = Aspose.Cells.FillType;
 using Image = System.Drawing.Image;
 using Aspose.Slides.Export;
-using Aspose.Words.Bookmarks;
-using Aspose.Pdf.Annotations;
 
 namespace FileConvert
 {

@@ -4,6 +4,8 @@ using Aspose.Words;
 using Aspose.Slides;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Collections.Generic;
+using FileConvert;
 
 
 partial class ToPpt
@@ -35,6 +37,46 @@ partial class ToPpt
         return pdfCpptPage(files, outFile, pageRange, filePwd);
     }
 
+
+    //pdf转PPT，按页码
+    private static int pdfCpptPage(string files, string outFile, string pageRange, string filePwd)
+    {
+        try
+        {
+            AsposeLog.progress(10);
+            Aspose.Pdf.Document pdfDoc = new Aspose.Pdf.Document(files, string.IsNullOrEmpty(filePwd) ? "" : filePwd);
+            List<int> p_arr = Util.ParsePage(pageRange, pdfDoc.Pages.Count, files, filePwd);
+            if (p_arr == null || p_arr.Count < 1)
+            {
+                p_arr = new List<int>();
+                for (int i = 1; i <= pdfDoc.Pages.Count; i++)
+                {
+                    p_arr.Add(i);
+                }
+            }
+            int allNum = p_arr.Count;
+            int convNum = 0;
+            Aspose.Pdf.Document pptDoc = new Aspose.Pdf.Document();
+            foreach (int page in p_arr)
+            {
+                pptDoc.Pages.Add(pdfDoc.Pages[page]);
+                convNum++;
+                AsposeLog.progress(convNum * 80 / allNum + 10);
+            }
+            pptDoc.Save(outFile, Aspose.Pdf.SaveFormat.Pptx);
+            AsposeLog.progress(100);
+            pptDoc.FreeMemory(); //清除缓存
+            pptDoc.Dispose();
+            pdfDoc.FreeMemory();
+            pdfDoc.Dispose();
+            AsposeLog.success();
+            return 1;
+        }
+        catch (Exception ex)
+        {
+            throw ex;
+        }
+    }
 
     //pdf转PPT by Aspose
 

@@ -8,7 +8,6 @@ using Aspose.Pdf;
 using Aspose.Slides;
 using Aspose.Words;
 using Aspose.Words.Drawing;
-using Aspose.Words.Markup;
 using Aspose.Words.Saving;
 using FileConvert;
 using Document = Aspose.Pdf.Document;

@@ -1,6 +1,7 @@
 using System;  
 using System.Collections.Generic;
 using System.IO;  
+using FileConvert;
 namespace FileTools
 {
     [System.Runtime.InteropServices.ComVisible(true)]

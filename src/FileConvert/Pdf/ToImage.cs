@@ -4,26 +4,18 @@ using System.IO;
 using Aspose.Pdf.Facades;
 using System.Collections.Generic;
 using Aspose.Cells;
-using Aspose.Cells.Charts;
 using Aspose.Words;
 using Aspose.Words.Saving;
-using Aspose.Words.Settings;
 using Aspose.Pdf;
 using Aspose.Pdf.Text;
-using PdfColor = Aspose.Pdf.Color;
 using Color = System.Drawing.Color;
 using SaveFormat = Aspose.Cells.SaveFormat;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Net.NetworkInformation;
-using Aspose.Cells.Drawing;
 using Aspose.Words.Drawing;
-using Aspose.Words.Drawing.Charts;
-using FillType = Aspose.Cells.FillType;
 using Image = System.Drawing.Image;
 using Aspose.Slides.Export;
-using Aspose.Words.Bookmarks;
-using Aspose.Pdf.Annotations;
 using Document = Aspose.Pdf.Document;
 
 namespace FileConvert
@@ -69,9 +61,9 @@ namespace FileConvert
 
                 int allNum = p_arr.Count;
                 int convNum = 0;
-                if (!outPath.EndsWith(@"\"))
+                if (!outPath.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 {
-                    outPath += @"\";
+                    outPath += Path.DirectorySeparatorChar;
                 }
                 if (!Directory.Exists(outPath))
                 {
