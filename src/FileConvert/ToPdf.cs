@@ -393,6 +393,25 @@ class ToPdf
   public static int XpsToPdf(string sInFile, string sOutFile, string pageRange)
   {
       int result = 0;
+      try
+      {
+          AsposeLog.progress(10);
+          Aspose.Pdf.Document xpsDoc = new Aspose.Pdf.Document(sInFile, new Aspose.Pdf.XpsLoadOptions());
+          AsposeLog.progress(50);
+          CToolPdf.Split(xpsDoc, sOutFile, pageRange, sInFile, "");
+          AsposeLog.progress(80);
+
+          xpsDoc.FreeMemory();
+          xpsDoc.Dispose();
+
+          AsposeLog.progress(100);
+          AsposeLog.success();
+          result = 1;
+      }
+      catch (Exception ex)
+      {
+          throw ex;
+      }
       return result;
   }
 
