@@ -77,8 +77,8 @@ namespace FileConvert.Tests
         {
             string first = TestFiles.Pdf(folder + "a.pdf", null, "a1", "a2");
             string second = TestFiles.Pdf(folder + "b.pdf", "pw", "b1", "b2", "b3");
-            Assert.Equal(1, CToolPdf.Merge(folder + "out.pdf", new List<string> { first, second + "|pw|3,1" }));
-            Assert.Equal(new[] { "a1", "a2", "b3", "b1" }, TestFiles.Pages(folder + "out.pdf"));
+            Assert.Equal(1, CToolPdf.Merge(folder + "out.pdf", new List<string> { first, second + "|pw|2-2147483647" }));
+            Assert.Equal(new[] { "a1", "a2", "b2", "b3" }, TestFiles.Pages(folder + "out.pdf"));
         }
 
         [Fact]

@@ -417,7 +417,7 @@ namespace FileConvert
                     string filepath = strs[0];
                     string pwd = strs.Length > 1 ? strs[1] : "";
                     Document pdfDoc = new Document(filepath, string.IsNullOrEmpty(pwd) ? "" : pwd);
-                    List<int> p_arr = Util.ParsePage(strs.Length > 2 ? strs[2] : "", pdfDoc.Pages.Count, filepath, "");
+                    List<int> p_arr = Util.ParsePage(strs.Length > 2 ? strs[2] : "", pdfDoc.Pages.Count, filepath, pwd);
                     if (p_arr == null || p_arr.Count < 1)
                     {
                         p_arr = new List<int>();
