@@ -27,6 +27,17 @@ namespace FileConvert.Tests
             Assert.StartsWith("2:2\n1:加载证书失败：", output);
         }
 
+        [Fact]
+        public void LibraryRefusesWithoutALicence()
+        {
+            string pdf = TestFiles.Pdf(TestFiles.Folder() + "one.pdf", null, "one");
+            Assert.False(FileTools.FileConvert.setLicense(System.Convert.ToBase64String(new byte[] { 1, 2, 3 })));
+            FileTools.CAsTools tools = new FileTools.CAsTools();
+            tools.SetLicense("<License/>");
+            Assert.Equal(-1, tools.FileToPdf(pdf, pdf + ".pdf", null));
+            Assert.Equal(-1, tools.FileToWord(pdf, pdf + ".docx", null, null));
+        }
+
         [Theory]
         [InlineData("-type=9", "1:不能识别的type类型")]
         [InlineData("-type=5", "1:param input not exists!")]
