@@ -154,5 +154,5 @@ namespace Aspose.Cells
 
 namespace Aspose.Cells.Rendering
 {
-    public enum PdfOptimizationType { Standard, MinimumSize }
+    public enum PdfOptimizationType { Standard }
 }

@@ -20,18 +20,18 @@ namespace Aspose.Pdf
 
     public enum SaveFormat { Pdf, Html, Pptx, Excel }
 
-    public enum CryptoAlgorithm { RC4x40, RC4x128, AESx128, AESx256 }
+    public enum CryptoAlgorithm { AESx128 }
 
-    public enum HorizontalAlignment { None, Left, Center, Right }
+    public enum HorizontalAlignment { Center }
 
-    public enum VerticalAlignment { None, Top, Center, Bottom }
+    public enum VerticalAlignment { Center }
 
     public abstract class SaveOptions { }
 
     public class DocSaveOptions : SaveOptions
     {
-        public enum DocFormat { Doc, DocX }
-        public enum RecognitionMode { Textbox, Flow, EnhancedFlow }
+        public enum DocFormat { DocX }
+        public enum RecognitionMode { Textbox, Flow }
         public DocFormat Format { get; set; }
         public bool RecognizeBullets { get; set; }
         public bool AddReturnToLineEnd { get; set; }
@@ -43,7 +43,7 @@ namespace Aspose.Pdf
 
     public class ExcelSaveOptions : SaveOptions
     {
-        public enum ExcelFormat { XMLSpreadSheet2003, XLSX }
+        public enum ExcelFormat { XLSX }
         public ExcelFormat Format { get; set; }
         public bool UniformWorksheets { get; set; }
         public bool MinimizeTheNumberOfWorksheets { get; set; }
@@ -93,10 +93,8 @@ namespace Aspose.Pdf
         {
             this.userPassword = userPassword;
             this.ownerPassword = ownerPassword;
-            permitAll = privilege.AllowAll;
+            permitAll = false; // ForbidAll is the only privilege asked for
         }
-
-        public void OptimizeResources() { optimized = true; }
 
         public void OptimizeResources(Optimization.OptimizationOptions options) { optimized = true; }
 
@@ -384,9 +382,9 @@ namespace Aspose.Pdf.Text
 
 namespace Aspose.Pdf.Facades
 {
-    public enum FontStyle { Courier, Helvetica, TimesRoman }
+    public enum FontStyle { Helvetica }
 
-    public enum EncodingType { Winansi, Macroman, Identity }
+    public enum EncodingType { Macroman }
 
     public class FormattedText
     {
@@ -404,9 +402,7 @@ namespace Aspose.Pdf.Facades
 
     public class DocumentPrivilege
     {
-        internal bool AllowAll;
         public static DocumentPrivilege ForbidAll { get { return new DocumentPrivilege(); } }
-        public static DocumentPrivilege AllowAllPrivileges { get { return new DocumentPrivilege { AllowAll = true }; } }
     }
 
     public class PdfFileInfo

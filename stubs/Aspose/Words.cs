@@ -24,11 +24,11 @@ namespace Aspose.Words
 
     public enum SaveFormat { Doc, Docx, Docm, Pdf }
 
-    public enum ImportFormatMode { UseDestinationStyles, KeepSourceFormatting }
+    public enum ImportFormatMode { KeepSourceFormatting }
 
     public enum PaperSize { A3, A4, Legal }
 
-    public enum LineSpacingRule { AtLeast, Exactly, Multiple }
+    public enum LineSpacingRule { Multiple }
 
     public class Font
     {
@@ -294,7 +294,7 @@ namespace Aspose.Words.Drawing
 {
     public enum ShapeType { TextBox }
 
-    public enum WrapType { None, Inline }
+    public enum WrapType { None }
 
     public class TextBox
     {
@@ -344,13 +344,13 @@ namespace Aspose.Words.Drawing
 
 namespace Aspose.Words.Saving
 {
-    public enum PdfCompliance { Pdf17, PdfA1a, PdfA1b }
+    public enum PdfCompliance { Pdf17, PdfA1a }
 
-    public enum PdfFontEmbeddingMode { EmbedAll, EmbedNonstandard, EmbedNone }
+    public enum PdfFontEmbeddingMode { EmbedAll }
 
-    public enum PdfImageCompression { Auto, Jpeg }
+    public enum PdfImageCompression { Jpeg }
 
-    public enum PdfTextCompression { None, Flate }
+    public enum PdfTextCompression { None }
 
     public abstract class SaveOptions
     {
