@@ -100,8 +100,6 @@ namespace Aspose.Pdf
 
         public void Save(string file) { File.WriteAllBytes(file, ToPdf()); }
 
-        public void Save(Stream stream) { PdfText.Write(stream, ToPdf()); }
-
         public void Save(string file, SaveFormat format) { File.WriteAllBytes(file, Export(format)); }
 
         public void Save(Stream stream, SaveFormat format) { PdfText.Write(stream, Export(format)); }

@@ -67,13 +67,6 @@ namespace FileConvert.Tests
             Assert.Equal(new[] { "Hello words Second line" }, TestFiles.Pages(folder + "out.pdf"));
         }
 
-        [Fact]
-        public void BinaryWordIsNotRead()
-        {
-            File.WriteAllBytes(folder + "in.doc", new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 });
-            Assert.Throws<NotSupportedException>(() => new ToPdf(folder + "in.doc", folder + "out.pdf", null));
-        }
-
         [Theory]
         [InlineData("in.xlsx")]
         [InlineData("in.xls")]

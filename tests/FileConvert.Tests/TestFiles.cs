@@ -5,6 +5,9 @@ using System.IO;
 using System.Linq;
 using UglyToad.PdfPig;
 
+// System.Drawing under Mono (libgdiplus) is not safe to use from several tests at once.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace FileConvert.Tests
 {
     // Makes the tests' inputs in a folder of their own and reads the outputs back with the served packages.
