@@ -18,7 +18,7 @@ namespace Aspose.Pdf
         public void SetLicense(Stream stream) { throw new InvalidOperationException("The Aspose stand-in accepts no licence."); }
     }
 
-    public enum SaveFormat { Pdf, Html, Pptx, Excel }
+    public enum SaveFormat { Html, Pptx, Excel }
 
     public enum CryptoAlgorithm { AESx128 }
 
@@ -116,10 +116,6 @@ namespace Aspose.Pdf
 
         byte[] Export(SaveFormat format)
         {
-            if (format == SaveFormat.Pdf)
-            {
-                return ToPdf();
-            }
             List<List<List<string>>> pages = PdfText.Pages(ToPdf());
             if (format == SaveFormat.Html)
             {
