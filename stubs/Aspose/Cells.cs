@@ -7,6 +7,7 @@ using System.Linq;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
+using PdfSharpCore.Drawing;
 
 namespace Aspose.Cells
 {
@@ -18,7 +19,7 @@ namespace Aspose.Cells
 
     public enum SaveFormat { Xlsx, Excel97To2003, Pdf }
 
-    // Options that change nothing in the layout stand-in are kept and not used.
+    // OptimizationType changes nothing in the layout stand-in and is kept unused.
     public class PdfSaveOptions
     {
         public PdfSaveOptions(SaveFormat format) { }
@@ -66,11 +67,21 @@ namespace Aspose.Cells
         public void Save(Stream stream, PdfSaveOptions options)
         {
             Pdf.Document pdf = new Pdf.Document();
+            XFont font = Pdf.PdfText.Font(12);
+            XGraphics measure = XGraphics.CreateMeasureContext(new XSize(1, 1), XGraphicsUnit.Point, XPageDirection.Downwards);
             foreach (Worksheet sheet in Worksheets.Where(sheet => sheet.IsVisible))
             {
-                IEnumerable<string> rows = Enumerable.Range(0, sheet.Sheet.LastRowNum + 1).Select(sheet.Sheet.GetRow)
-                    .Select(row => row == null ? "" : string.Join("  ", row.Cells.Select(cell => cell.ToString())));
-                pdf.Pages.Add().Paragraphs.Add(new Pdf.Text.TextFragment(string.Join("\n", rows)));
+                List<string> rows = Enumerable.Range(0, sheet.Sheet.LastRowNum + 1).Select(sheet.Sheet.GetRow)
+                    .Select(row => row == null ? "" : string.Join("  ", row.Cells.Select(cell => cell.ToString()))).ToList();
+                Pdf.Page page = pdf.Pages.Add();
+                Pdf.MarginInfo margin = page.PageInfo.Margin;
+                // With OnePagePerSheet the page grows to hold all of the sheet's rows, and with AllColumnsInOnePagePerSheet its widest row.
+                if (options.OnePagePerSheet)
+                {
+                    double width = options.AllColumnsInOnePagePerSheet ? rows.Select(row => measure.MeasureString(row, font).Width).DefaultIfEmpty(0).Max() : 0;
+                    page.SetPageSize(Math.Max(page.Width, width + margin.Left + margin.Right + 1), Math.Max(page.Height, rows.Count * font.GetHeight() + margin.Top + margin.Bottom + 1));
+                }
+                page.Paragraphs.Add(new Pdf.Text.TextFragment(string.Join("\n", rows)));
             }
             Pdf.PdfText.Write(stream, pdf.ToPdf());
         }

@@ -1,4 +1,4 @@
-// Stand-in for Aspose: helpers of the Aspose.Pdf stand-in. Text is drawn with PdfSharpCore in DejaVu Sans,
+// Stand-in for Aspose: helpers of the Aspose.Pdf stand-in. Text is drawn with PdfSharpCore in AR PL SungtiL GB (Latin and Chinese),
 // and read back, as lines of words, with PdfPig.
 using System;
 using System.Collections.Generic;
@@ -29,7 +29,7 @@ namespace Aspose.Pdf
 
         internal static XFont Font(double size)
         {
-            return new XFont("DejaVu Sans", size, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            return new XFont("AR PL SungtiL GB", size, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
         }
 
         // Breaks text into lines that fit the width, at its own line breaks and between words.

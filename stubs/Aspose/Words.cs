@@ -1,6 +1,7 @@
 // Stand-in for Aspose.Words (a paid library no registry serves): a document is an in-memory
 // DocumentFormat.OpenXml WordprocessingDocument; .rtf is read through RtfPipe. Saving to PDF is a layout
-// stand-in: the paragraphs' text flowed onto pages of the document's page size by the Aspose.Pdf stand-in.
+// stand-in: the paragraphs' text flowed onto pages of the document's page size by the Aspose.Pdf stand-in;
+// a page break starts a new page.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -183,17 +184,29 @@ namespace Aspose.Words
 
         public void Save(Stream stream, Saving.SaveOptions options) { Save(stream, options.SaveFormat); }
 
+        // A paragraph that holds a page break ends its page: what follows starts a new page of the same size.
         byte[] ToPdf()
         {
             Pdf.Document pdf = new Pdf.Document();
-            Pdf.Page page = pdf.Pages.Add();
             W.PageSize size = Body.Descendants<W.PageSize>().LastOrDefault();
-            if (size != null && size.Width != null && size.Height != null)
+            List<List<string>> pages = new List<List<string>> { new List<string>() };
+            foreach (W.Paragraph paragraph in Body.Descendants<W.Paragraph>().Where(paragraph => !paragraph.Ancestors<W.Paragraph>().Any()))
             {
-                page.SetPageSize(size.Width / 20.0, size.Height / 20.0);
+                pages.Last().Add(paragraph.InnerText);
+                if (paragraph.Descendants<W.Break>().Any(br => br.Type != null && br.Type.Value == W.BreakValues.Page))
+                {
+                    pages.Add(new List<string>());
+                }
             }
-            IEnumerable<W.Paragraph> paragraphs = Body.Descendants<W.Paragraph>().Where(paragraph => !paragraph.Ancestors<W.Paragraph>().Any());
-            page.Paragraphs.Add(new Pdf.Text.TextFragment(string.Join("\n", paragraphs.Select(paragraph => paragraph.InnerText))));
+            foreach (List<string> lines in pages)
+            {
+                Pdf.Page page = pdf.Pages.Add();
+                if (size != null && size.Width != null && size.Height != null)
+                {
+                    page.SetPageSize(size.Width / 20.0, size.Height / 20.0);
+                }
+                page.Paragraphs.Add(new Pdf.Text.TextFragment(string.Join("\n", lines)));
+            }
             return pdf.ToPdf();
         }
 

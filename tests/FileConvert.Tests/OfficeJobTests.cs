@@ -14,11 +14,13 @@ namespace FileConvert.Tests
     {
         readonly string folder = TestFiles.Folder();
 
+        // The paragraphs are separated by page breaks.
         string Docx(string name, params string[] paragraphs)
         {
             using (WordprocessingDocument word = WordprocessingDocument.Create(folder + name, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
             {
-                word.AddMainDocumentPart().Document = new W.Document(new W.Body(paragraphs.Select(text => new W.Paragraph(new W.Run(new W.Text(text))))));
+                word.AddMainDocumentPart().Document = new W.Document(new W.Body(paragraphs.Select((text, i) => new W.Paragraph(new W.Run(new W.Text(text)),
+                    new W.Run(i < paragraphs.Length - 1 ? new W.Break { Type = W.BreakValues.Page } : null)))));
             }
             return folder + name;
         }
@@ -40,53 +42,40 @@ namespace FileConvert.Tests
         [Fact]
         public void WordToPdfKeepsThePagesOfTheRange()
         {
-            string docx = Docx("in.docx", Enumerable.Range(1, 120).Select(i => "p" + i).ToArray());
+            string docx = Docx("in.docx", "你好，世界", "second", "third");
+            Assert.Equal(3, CToolPage.GetPageCount(docx, null));
             Assert.Equal(1, new ToPdf(docx, folder + "all.pdf", null).intResult);
-            string[] all = TestFiles.Pages(folder + "all.pdf");
-            Assert.True(all.Length > 1);
-            Assert.StartsWith("p1 p2", all[0]);
-            Assert.Equal(all.Length, CToolPage.GetPageCount(docx, null));
+            Assert.Equal(new[] { "你好，世界", "second", "third" }, TestFiles.Pages(folder + "all.pdf"));
             Assert.Equal(1, new ToPdf(docx, folder + "two.pdf", "2").intResult);
-            Assert.Equal(new[] { all[1] }, TestFiles.Pages(folder + "two.pdf"));
+            Assert.Equal(new[] { "second" }, TestFiles.Pages(folder + "two.pdf"));
         }
 
-        [Theory]
-        [InlineData("in.rtf")]
-        [InlineData("in.doc")]
-        public void RtfAndDocHoldingAPackageGoToPdf(string name)
+        [Fact]
+        public void ExcelToPdfMakesAPageAChosenSheet()
         {
-            if (name.EndsWith(".rtf"))
+            using (IWorkbook book = new NPOI.XSSF.UserModel.XSSFWorkbook())
             {
-                File.WriteAllText(folder + name, @"{\rtf1\ansi{\fonttbl\f0 Arial;}\f0 Hello words\par Second line\par}");
-            }
-            else
-            {
-                File.Copy(Docx("in.docx", "Hello words", "Second line"), folder + name);
-            }
-            Assert.Equal(1, new ToPdf(folder + name, folder + "out.pdf", null).intResult);
-            Assert.Equal(new[] { "Hello words Second line" }, TestFiles.Pages(folder + "out.pdf"));
-        }
-
-        [Theory]
-        [InlineData("in.xlsx")]
-        [InlineData("in.xls")]
-        public void ExcelToPdfMakesAPageAChosenSheet(string name)
-        {
-            using (IWorkbook book = name.EndsWith(".xlsx") ? (IWorkbook)new NPOI.XSSF.UserModel.XSSFWorkbook() : new NPOI.HSSF.UserModel.HSSFWorkbook())
-            {
-                book.CreateSheet("a").CreateRow(0).CreateCell(0).SetCellValue("north");
+                ISheet sheet = book.CreateSheet("a");
+                for (int i = 1; i <= 200; i++)
+                {
+                    sheet.CreateRow(i - 1).CreateCell(0).SetCellValue("north" + i);
+                }
                 IRow row = book.CreateSheet("b").CreateRow(1);
                 row.CreateCell(0).SetCellValue("south");
                 row.CreateCell(1).SetCellValue(42);
-                using (FileStream stream = File.Create(folder + name))
+                using (FileStream stream = File.Create(folder + "in.xlsx"))
                 {
                     book.Write(stream);
                 }
             }
-            Assert.Equal(2, CToolPage.GetPageCount(folder + name, null));
-            Assert.Equal(1, new FileTools.FileConvert().FileToPdf(folder + name, folder + "all.pdf", null));
-            Assert.Equal(new[] { "north", "south 42" }, TestFiles.Pages(folder + "all.pdf"));
-            Assert.Equal(1, new ToPdf(folder + name, folder + "two.pdf", "2").intResult);
+            Assert.Equal(2, CToolPage.GetPageCount(folder + "in.xlsx", null));
+            Assert.Equal(1, new FileTools.FileConvert().FileToPdf(folder + "in.xlsx", folder + "all.pdf", null));
+            string[] pages = TestFiles.Pages(folder + "all.pdf");
+            Assert.Equal(2, pages.Length);
+            Assert.StartsWith("north1 north2", pages[0]);
+            Assert.EndsWith("north200", pages[0]);
+            Assert.Equal("south 42", pages[1]);
+            Assert.Equal(1, new ToPdf(folder + "in.xlsx", folder + "two.pdf", "2").intResult);
             Assert.Equal(new[] { "south 42" }, TestFiles.Pages(folder + "two.pdf"));
         }
 

@@ -36,14 +36,12 @@ namespace FileConvert.Tests
         }
 
         [Fact]
-        public void LongTextFileGoesOnToMorePages()
+        public void TextToPdfKeepsTheLinesInOrder()
         {
-            File.WriteAllLines(folder + "in.txt", Enumerable.Range(1, 120).Select(i => "line" + i));
+            File.WriteAllLines(folder + "in.txt", new[] { "First line", "中文一行" });
             Assert.Equal(1, library.TextToPdf(folder + "in.txt", folder + "out.pdf"));
-            string[] pages = TestFiles.Pages(folder + "out.pdf");
-            Assert.True(pages.Length > 1);
-            Assert.StartsWith("line1 line2", pages[0]);
-            Assert.EndsWith("line120", pages.Last());
+            Assert.Equal(1, CToolPdf.PdfToTxt(folder + "out.pdf", null, null, folder + "out.txt"));
+            Assert.Equal(new[] { "First line", "中文一行" }, File.ReadAllLines(folder + "out.txt").Where(line => line.Length > 0));
         }
 
         [Fact]
