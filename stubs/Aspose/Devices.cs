@@ -2,6 +2,7 @@
 // at the resolution, with the page's words (read with PdfPig) drawn where they stand, saved by System.Drawing.
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using UglyToad.PdfPig.Content;
 
@@ -42,9 +43,11 @@ namespace Aspose.Pdf.Devices
                         graphics.DrawString(word.Text, font, Brushes.Black, (float)word.BoundingBox.Left * scale, top);
                     }
                 }
-                bitmap.Save(outputFile, format);
+                Save(bitmap, outputFile);
             }
         }
+
+        internal virtual void Save(Bitmap bitmap, string file) { bitmap.Save(file, format); }
     }
 
     public class BmpDevice : ImageDevice
@@ -54,7 +57,17 @@ namespace Aspose.Pdf.Devices
 
     public class JpegDevice : ImageDevice
     {
-        public JpegDevice(Resolution resolution, int quality) : base(resolution, ImageFormat.Jpeg) { }
+        readonly int quality;
+
+        public JpegDevice(Resolution resolution, int quality) : base(resolution, ImageFormat.Jpeg) { this.quality = quality; }
+
+        internal override void Save(Bitmap bitmap, string file)
+        {
+            using (FileStream stream = File.Create(file))
+            {
+                PdfText.SaveJpeg(bitmap, stream, quality);
+            }
+        }
     }
 
     public class PngDevice : ImageDevice

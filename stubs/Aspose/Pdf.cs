@@ -54,7 +54,8 @@ namespace Aspose.Pdf
     public class Document : IDisposable
     {
         string userPassword, ownerPassword;
-        bool permitAll = true, optimized;
+        bool permitAll = true;
+        Optimization.OptimizationOptions optimization;
 
         public PageCollection Pages { get; private set; }
 
@@ -96,7 +97,7 @@ namespace Aspose.Pdf
             permitAll = false; // ForbidAll is the only privilege asked for
         }
 
-        public void OptimizeResources(Optimization.OptimizationOptions options) { optimized = true; }
+        public void OptimizeResources(Optimization.OptimizationOptions options) { optimization = options; }
 
         public void Save(string file) { File.WriteAllBytes(file, ToPdf()); }
 
@@ -131,10 +132,14 @@ namespace Aspose.Pdf
             {
                 page.Draw(output);
             }
-            output.Options.CompressContentStreams = optimized;
-            if (optimized)
+            output.Options.CompressContentStreams = true;
+            if (optimization != null)
             {
                 output.Options.FlateEncodeMode = PdfFlateEncodeMode.BestCompression;
+                if (optimization.ImageCompressionOptions.CompressImages)
+                {
+                    PdfText.CompressImages(output, optimization.ImageCompressionOptions.ImageQuality);
+                }
             }
             if (userPassword != null)
             {
@@ -433,7 +438,7 @@ namespace Aspose.Pdf.Optimization
         public int ImageQuality { get; set; }
     }
 
-    // Here optimising compresses the content streams; images are not re-encoded.
+    // Here optimising compresses the content streams at best, and with CompressImages re-encodes the pictures as JPEG.
     public class OptimizationOptions
     {
         public bool LinkDuplcateStreams { get; set; }

@@ -1,9 +1,12 @@
 // Stand-in for Aspose: helpers of the Aspose.Pdf stand-in. Text is drawn with PdfSharpCore in AR PL SungtiL GB (Latin and Chinese),
-// and read back, as lines of words, with PdfPig.
+// and read back, as lines of words, with PdfPig; pictures are re-encoded as JPEG with System.Drawing.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using PdfSharpCore.Drawing;
 using PdfSharpCore.Pdf;
 using UglyToad.PdfPig.Content;
@@ -30,6 +33,80 @@ namespace Aspose.Pdf
         internal static XFont Font(double size)
         {
             return new XFont("AR PL SungtiL GB", size, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+        }
+
+        // System.Drawing's JPEG encoder at a quality from 0 to 100.
+        internal static void SaveJpeg(System.Drawing.Image image, Stream stream, int quality)
+        {
+            EncoderParameters parameters = new EncoderParameters(1);
+            parameters.Param[0] = new EncoderParameter(Encoder.Quality, (long)quality);
+            image.Save(stream, ImageCodecInfo.GetImageEncoders().First(codec => codec.FormatID == ImageFormat.Jpeg.Guid), parameters);
+        }
+
+        // Re-encodes each picture on the pages as JPEG at the quality: a JPEG picture, or 8-bit RGB or grey samples
+        // (as PdfSharpCore writes pictures). A picture of another kind stays as it is.
+        internal static void CompressImages(PdfDocument output, int quality)
+        {
+            HashSet<PdfDictionary> done = new HashSet<PdfDictionary>();
+            foreach (PdfPage page in output.Pages)
+            {
+                PdfDictionary objects = page.Resources.Elements.GetDictionary("/XObject");
+                foreach (string name in objects == null ? new string[0] : objects.Elements.Keys)
+                {
+                    PdfDictionary image = objects.Elements.GetDictionary(name);
+                    if (image == null || image.Elements.GetName("/Subtype") != "/Image" || !done.Add(image))
+                    {
+                        continue;
+                    }
+                    using (Bitmap bitmap = Decode(image))
+                    {
+                        if (bitmap == null)
+                        {
+                            continue;
+                        }
+                        MemoryStream jpeg = new MemoryStream();
+                        SaveJpeg(bitmap, jpeg, quality);
+                        image.Stream.Value = jpeg.ToArray();
+                    }
+                    image.Elements.SetName("/Filter", "/DCTDecode");
+                    image.Elements.Remove("/DecodeParms");
+                    image.Elements.SetName("/ColorSpace", "/DeviceRGB");
+                    image.Elements.SetInteger("/BitsPerComponent", 8);
+                }
+            }
+        }
+
+        static Bitmap Decode(PdfDictionary image)
+        {
+            if (image.Elements.GetName("/Filter") == "/DCTDecode")
+            {
+                using (System.Drawing.Image picture = System.Drawing.Image.FromStream(new MemoryStream(image.Stream.Value)))
+                {
+                    return new Bitmap(picture);
+                }
+            }
+            string space = image.Elements.GetName("/ColorSpace");
+            int channels = space == "/DeviceRGB" ? 3 : space == "/DeviceGray" ? 1 : 0;
+            if (channels == 0 || image.Elements.GetInteger("/BitsPerComponent") != 8 || !image.Stream.TryUnfilter())
+            {
+                return null;
+            }
+            int width = image.Elements.GetInteger("/Width"), height = image.Elements.GetInteger("/Height");
+            byte[] samples = image.Stream.Value;
+            Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+            BitmapData data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+            byte[] row = new byte[data.Stride];
+            for (int y = 0; y < height; y++)
+            {
+                for (int x = 0; x < width * 3; x++)
+                {
+                    // Bitmap rows are blue, green, red.
+                    row[x] = samples[(y * width + x / 3) * channels + (channels == 3 ? 2 - x % 3 : 0)];
+                }
+                Marshal.Copy(row, 0, data.Scan0 + y * data.Stride, row.Length);
+            }
+            bitmap.UnlockBits(data);
+            return bitmap;
         }
 
         // Breaks text into lines that fit the width, at its own line breaks and between words.

@@ -88,10 +88,22 @@ namespace FileConvert.Tests
         }
 
         [Fact]
-        public void CompressKeepsTheChosenPages()
+        public void CompressKeepsTheChosenPagesAndReencodesThePictures()
         {
             Assert.Equal(1, CToolPdf.Pdf_compress(ThreePages(), folder + "out.pdf", "2", null, 30));
             Assert.Equal(new[] { "beta" }, TestFiles.Pages(folder + "out.pdf"));
+            ToPdf.ImageAddToPdf(TestFiles.Picture(folder + "a.png", 400, 300, ImageFormat.Png), folder + "pictures.pdf");
+            ToPdf.ImageAddToPdf(TestFiles.Picture(folder + "b.png", 300, 200, ImageFormat.Png), folder + "pictures.pdf");
+            Assert.Equal(1, CToolPdf.Pdf_compress(folder + "pictures.pdf", folder + "q90.pdf", null, null, 90));
+            Assert.Equal(1, CToolPdf.Pdf_compress(folder + "pictures.pdf", folder + "q10.pdf", null, null, 10));
+            Assert.True(new FileInfo(folder + "q10.pdf").Length < new FileInfo(folder + "q90.pdf").Length);
+            Assert.True(new FileInfo(folder + "q10.pdf").Length < new FileInfo(folder + "pictures.pdf").Length);
+            Assert.Equal(1, CToolPdf.Pdf_getimg(folder + "q10.pdf", folder, null, "png", null));
+            using (System.Drawing.Image first = System.Drawing.Image.FromFile(folder + "1_1.png"), second = System.Drawing.Image.FromFile(folder + "2_1.png"))
+            {
+                Assert.Equal(new System.Drawing.Size(400, 300), first.Size);
+                Assert.Equal(new System.Drawing.Size(300, 200), second.Size);
+            }
         }
 
         [Theory]

@@ -36,13 +36,15 @@ namespace FileConvert.Tests
             return file;
         }
 
+        // A picture of random colours, which compresses as a photograph does.
         internal static string Picture(string file, int width, int height, System.Drawing.Imaging.ImageFormat format)
         {
+            Random random = new Random(width * height);
             using (Bitmap bitmap = new Bitmap(width, height))
             {
-                using (Graphics graphics = Graphics.FromImage(bitmap))
+                for (int i = 0; i < width * height; i++)
                 {
-                    graphics.Clear(Color.Red);
+                    bitmap.SetPixel(i % width, i / width, Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
                 }
                 bitmap.Save(file, format);
             }
