@@ -1,5 +1,6 @@
 // Stand-in for Aspose.Pdf.Devices. This is not a renderer: a page becomes a white picture of its size
 // at the resolution, with the page's words (read with PdfPig) drawn where they stand, saved by System.Drawing.
+// Under Mono, System.Drawing has no EMF encoder: an .emf picture holds PNG data.
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;

@@ -215,6 +215,8 @@ namespace Aspose.Words
             return new W.Run(
                 new W.RunProperties(
                     new W.RunFonts { Ascii = font.NameAscii ?? font.Name, HighAnsi = font.NameOther ?? font.Name, EastAsia = font.NameFarEast ?? font.Name },
+                    new W.Color { Val = font.Color.IsEmpty ? "auto" : (font.Color.ToArgb() & 0xFFFFFF).ToString("X6") },
+                    new W.CharacterScale { Val = font.Scaling },
                     new W.FontSize { Val = ((int)Math.Round(font.Size * 2)).ToString(CultureInfo.InvariantCulture) }),
                 new W.Text(text) { Space = SpaceProcessingModeValues.Preserve });
         }
@@ -297,6 +299,15 @@ namespace Aspose.Words
             {
                 paragraph = new W.Paragraph();
                 document.Add(paragraph);
+            }
+            // The paragraph carries the format's line spacing: Multiple counts in 240ths of a line of 12 points.
+            if (ParagraphFormat.LineSpacing > 0)
+            {
+                paragraph.ParagraphProperties = new W.ParagraphProperties(new W.SpacingBetweenLines
+                {
+                    Line = ((int)Math.Round(ParagraphFormat.LineSpacing * 20)).ToString(CultureInfo.InvariantCulture),
+                    LineRule = W.LineSpacingRuleValues.Auto
+                });
             }
             return paragraph;
         }

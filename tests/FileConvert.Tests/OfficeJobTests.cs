@@ -112,6 +112,8 @@ namespace FileConvert.Tests
                 W.Body body = word.MainDocumentPart.Document.Body;
                 Assert.Equal(pageWidth, (int)body.Descendants<W.PageSize>().Single().Width.Value);
                 Assert.Equal(new[] { "Hello", "world" }, body.Descendants<W.Text>().Select(text => text.Text.Trim()).Where(text => text.Length > 0));
+                Assert.Equal(flag == 0, body.Descendants<W.CharacterScale>().Any(scale => scale.Val == 110));
+                Assert.Equal(flag == 0, body.Descendants<W.SpacingBetweenLines>().Any(spacing => spacing.Line == "288"));
                 string[] boxes = body.Descendants<DocumentFormat.OpenXml.Vml.Shape>().Select(shape => shape.Style.Value).ToArray();
                 Assert.Equal(flag == 1 ? 2 : 0, boxes.Length);
                 Assert.True(flag == 0 || boxes[0].Contains("margin-left:72pt;margin-top:36pt;width:75pt;height:15pt"));
