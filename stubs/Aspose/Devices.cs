@@ -1,6 +1,7 @@
 // Stand-in for Aspose.Pdf.Devices. This is not a renderer: a page becomes a white picture of its size
 // at the resolution, with the page's words (read with PdfPig) drawn where they stand, saved by System.Drawing.
 // Under Mono, System.Drawing has no EMF encoder: an .emf picture holds PNG data.
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -29,7 +30,7 @@ namespace Aspose.Pdf.Devices
         public void Process(Page page, string outputFile)
         {
             float scale = resolution.Value / 72f;
-            using (Bitmap bitmap = new Bitmap((int)(page.Width * scale), (int)(page.Height * scale)))
+            using (Bitmap bitmap = new Bitmap((int)Math.Round(page.Width * scale), (int)Math.Round(page.Height * scale)))
             using (Graphics graphics = Graphics.FromImage(bitmap))
             using (UglyToad.PdfPig.PdfDocument document = UglyToad.PdfPig.PdfDocument.Open(new Document { Pages = { page } }.ToPdf()))
             {

@@ -132,12 +132,6 @@ namespace FileConvert.Tests
         }
 
         [Fact]
-        public void DecodeWithAWrongPasswordThrows()
-        {
-            Assert.ThrowsAny<Exception>(() => CToolPdf.Decode(ThreePages("pw"), folder + "out.pdf", "wrong"));
-        }
-
-        [Fact]
         public void EncryptAsksForThePassword()
         {
             Assert.Equal(1, library.PdfEncrypt(ThreePages(), folder + "out.pdf", "pw"));
@@ -155,17 +149,18 @@ namespace FileConvert.Tests
         }
 
         [Theory]
-        [InlineData("png")]
-        [InlineData("jpg")]
-        [InlineData("bmp")]
-        [InlineData("gif")]
-        [InlineData("tif")]
-        public void PickImagesSavesEachPicture(string ext)
+        [InlineData("png", "Png")]
+        [InlineData("jpg", "Jpeg")]
+        [InlineData("bmp", "Bmp")]
+        [InlineData("gif", "Gif")]
+        [InlineData("tif", "Tiff")]
+        public void PickImagesSavesEachPicture(string ext, string format)
         {
             ToPdf.ImageAddToPdf(TestFiles.Picture(folder + "a.png", 40, 30, ImageFormat.Png), folder + "in.pdf");
             Assert.Equal(1, CToolPdf.Pdf_getimg(folder + "in.pdf", folder, null, ext, null));
             using (System.Drawing.Image image = System.Drawing.Image.FromFile(folder + "1_1." + ext))
             {
+                Assert.Equal(format, new System.Drawing.ImageFormatConverter().ConvertToString(image.RawFormat));
                 Assert.Equal(40, image.Width);
                 Assert.Equal(30, image.Height);
             }

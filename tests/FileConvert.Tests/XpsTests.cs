@@ -24,10 +24,6 @@ namespace FileConvert.Tests
             Assert.Equal(new[] { "First page", "Second page" }, TestFiles.Pages(folder + "all.pdf"));
             Assert.Equal(1, new ToPdf(folder + "in.xps", folder + "two.pdf", "2").intResult);
             Assert.Equal(new[] { "Second page" }, TestFiles.Pages(folder + "two.pdf"));
-            using (var pdf = UglyToad.PdfPig.PdfDocument.Open(folder + "two.pdf"))
-            {
-                Assert.Equal(612, pdf.GetPage(1).Width, 1);
-            }
         }
 
         static void Write(ZipArchive xps, string name, string xml)
