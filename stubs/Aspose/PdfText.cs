@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using PdfSharpCore.Drawing;
 using PdfSharpCore.Pdf;
 using UglyToad.PdfPig.Content;
@@ -93,19 +92,13 @@ namespace Aspose.Pdf
             }
             int width = image.Elements.GetInteger("/Width"), height = image.Elements.GetInteger("/Height");
             byte[] samples = image.Stream.Value;
-            Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
-            BitmapData data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
-            byte[] row = new byte[data.Stride];
-            for (int y = 0; y < height; y++)
+            Bitmap bitmap = new Bitmap(width, height);
+            for (int i = 0; i < width * height; i++)
             {
-                for (int x = 0; x < width * 3; x++)
-                {
-                    // Bitmap rows are blue, green, red.
-                    row[x] = samples[(y * width + x / 3) * channels + (channels == 3 ? 2 - x % 3 : 0)];
-                }
-                Marshal.Copy(row, 0, data.Scan0 + y * data.Stride, row.Length);
+                // Grey samples give red, green and blue alike.
+                int at = i * channels;
+                bitmap.SetPixel(i % width, i / width, Color.FromArgb(samples[at], samples[at + channels / 3], samples[at + channels / 3 * 2]));
             }
-            bitmap.UnlockBits(data);
             return bitmap;
         }
 
