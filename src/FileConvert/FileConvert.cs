@@ -241,7 +241,7 @@ namespace FileConvert
 
         private static void MergeToPdf(string fileList, string outputFile)
         {
-            string[] strArray = fileList.Split(new char[] { '*' });
+            string[] strArray = fileList.Split(new char[] { '*' }, StringSplitOptions.RemoveEmptyEntries);
             if (strArray.Length == 0)
             {
                 throw new Exception("没有需要转换的文件！");

@@ -197,12 +197,13 @@ class ToPdf
 
             if (pix > maxImagePix)
             {
-                double current = (pix) * 1.0 / maxImagePix;
+                double current = Math.Sqrt((pix) * 1.0 / maxImagePix);
                 width = (int)(width / current);
                 height = (int)(height / current);
                 Bitmap newImg = new Bitmap(width, height, PixelFormat.Format32bppArgb);
                 Graphics g = Graphics.FromImage(newImg);
                 g.DrawImage(image, new System.Drawing.Rectangle(0, 0, width, height));
+                g.Dispose();
                 image.Dispose();
                 image = newImg;
             }
@@ -224,7 +225,7 @@ class ToPdf
             image2.ImageStream = ms;
 
             newPage.Paragraphs.Add(image2);
-            string temppath = string.Format("{0}\\{1}.pdf", tempPath, Guid.NewGuid());
+            string temppath = Path.Combine(tempPath, string.Format("{0}.pdf", Guid.NewGuid()));
             destDoc.Save(temppath);
             AsposeLog.progress(80);
             destDoc.FreeMemory();
@@ -243,6 +244,7 @@ class ToPdf
         }
         catch (Exception e)
         {
+            Directory.Delete(tempPath, true);
             throw e;
         }
     }
@@ -274,12 +276,13 @@ class ToPdf
                 long maxImagePix = 100000000;
                 if (pix > maxImagePix)
                 {
-                    double current = (pix) * 1.0 / maxImagePix;
+                    double current = Math.Sqrt((pix) * 1.0 / maxImagePix);
                     width = (int)(width / current);
                     height = (int)(height / current);
                     Bitmap newImg = new Bitmap(width, height, PixelFormat.Format32bppArgb);
                     Graphics g = Graphics.FromImage(newImg);
                     g.DrawImage(image, new System.Drawing.Rectangle(0, 0, width, height));
+                    g.Dispose();
                     image.Dispose();
                     image = newImg;
                 }
@@ -316,14 +319,17 @@ class ToPdf
         {
             throw e;
         }
-        foreach (string s in pdfList)
+        finally
         {
-            if (File.Exists(s))
+            foreach (string s in pdfList)
             {
-                File.Delete(s);
+                if (File.Exists(s))
+                {
+                    File.Delete(s);
+                }
             }
+            Directory.Delete(tempPath);
         }
-        Directory.Delete(tempPath);
         AsposeLog.progress(100);
         return ResultInt;
     }
@@ -427,6 +433,7 @@ class ToPdf
             Aspose.Pdf.Page page = doc.Pages.Add();
 
             Aspose.Pdf.Text.TextFragment textFragment = new Aspose.Pdf.Text.TextFragment(readText.ReadToEnd());
+            readText.Close();
 
             page.Paragraphs.Add(textFragment);
 

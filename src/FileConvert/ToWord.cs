@@ -73,6 +73,7 @@ class ToWord
                 {
                     aspptdoc.Save(outFile, Aspose.Slides.Export.SaveFormat.Pptm);
                 }
+                aspptdoc.Dispose();
                 break;
             case ".docx":
                 Aspose.Words.Document aswordsdoc = new Aspose.Words.Document(files);
@@ -81,6 +82,7 @@ class ToWord
             case ".pptx":
                 Aspose.Slides.Presentation aspptsdoc = new Aspose.Slides.Presentation(files);
                 aspptsdoc.Save(outFile, Aspose.Slides.Export.SaveFormat.Ppt);
+                aspptsdoc.Dispose();
                 break;
             default:
                 throw new Exception(string.Format("不支持该格式文件：{0}", files));
@@ -119,8 +121,6 @@ class ToWord
             AsposeLog.progress(10);
             var pdfSo = new Aspose.Pdf.DocSaveOptions { Format = Aspose.Pdf.DocSaveOptions.DocFormat.DocX, RecognizeBullets = false, AddReturnToLineEnd = true, TryMergeAdjacentSameBackgroundImages = false, Mode = Aspose.Pdf.DocSaveOptions.RecognitionMode.Flow, ImageResolutionX = 300, ImageResolutionY = 300 };
             
-            FileStream  fileOut = new FileStream(outFile, FileMode.Create, FileAccess.ReadWrite);
-
             Aspose.Words.Document outDoc = new Aspose.Words.Document();
 
             foreach (Node node in outDoc.ChildNodes)
@@ -166,9 +166,11 @@ class ToWord
                 catch
                 {
 
-                    outDoc.Save(memStream, SaveFormat.Docx);
+                    memStream.SetLength(0);
+                    new Aspose.Words.Document().Save(memStream, SaveFormat.Docx);
 
                 }
+                hdoc.Dispose();
 
                 Aspose.Words.Document tempdoc = new Aspose.Words.Document(memStream);
     
@@ -182,6 +184,10 @@ class ToWord
                 AsposeLog.progress(80 * indexPage / countPages + 10);
                
             }
+            doc.FreeMemory();
+            doc.Dispose();
+
+            FileStream  fileOut = new FileStream(outFile, FileMode.Create, FileAccess.ReadWrite);
 
             if (outFile.ToLower().EndsWith(".doc") || outFile.ToLower().EndsWith(".wps"))
             {

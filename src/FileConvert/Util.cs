@@ -60,7 +60,7 @@ internal class Util
                 int currentPageStr = 0;
                 if (!pagesList[i].Contains("-") && Int32.TryParse(pagesList[i].Trim(), out currentPageStr))
                 {
-                    if (count == -1 || currentPageStr <= count)
+                    if (currentPageStr > 0 && (count == -1 || currentPageStr <= count))
                     {
                         result.Add(currentPageStr);
                     }
@@ -96,7 +96,7 @@ internal class Util
 
             return result;
         }
-        catch
+        catch when (string.IsNullOrEmpty(pageSet))
         {
         }
 

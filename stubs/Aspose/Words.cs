@@ -27,7 +27,7 @@ namespace Aspose.Words
 
     public enum ImportFormatMode { KeepSourceFormatting }
 
-    public enum PaperSize { A3, A4, Legal }
+    public enum PaperSize { A3, A4, Ledger }
 
     public enum LineSpacingRule { Multiple }
 
@@ -238,8 +238,8 @@ namespace Aspose.Words
             set
             {
                 W.PageSize size = section.GetFirstChild<W.PageSize>() ?? section.PrependChild(new W.PageSize());
-                size.Width = value == PaperSize.A4 ? 11906U : value == PaperSize.A3 ? 16838U : 12240U;
-                size.Height = value == PaperSize.A4 ? 16838U : value == PaperSize.A3 ? 23811U : 20160U;
+                size.Width = value == PaperSize.A4 ? 11906U : value == PaperSize.A3 ? 16838U : 24480U;
+                size.Height = value == PaperSize.A4 ? 16838U : value == PaperSize.A3 ? 23811U : 15840U;
             }
         }
 

@@ -98,7 +98,8 @@ namespace FileConvert.Tests
         [Theory]
         [InlineData(700, 0, 11906)]
         [InlineData(1000, 0, 16838)]
-        [InlineData(1500, 1, 12240)]
+        [InlineData(1500, 0, 24480)]
+        [InlineData(1500, 1, 24480)]
         public void WriteWordsPicksThePageAndPlacesTheWords(int width, int flag, int pageWidth)
         {
             List<FileTools.WordsLocation> words = new List<FileTools.WordsLocation>
@@ -111,6 +112,7 @@ namespace FileConvert.Tests
             {
                 W.Body body = word.MainDocumentPart.Document.Body;
                 Assert.Equal(pageWidth, (int)body.Descendants<W.PageSize>().Single().Width.Value);
+                Assert.Equal(0, body.Descendants<W.PageMargin>().Single().Top.Value);
                 Assert.Equal(new[] { "Hello", "world" }, body.Descendants<W.Text>().Select(text => text.Text.Trim()).Where(text => text.Length > 0));
                 Assert.Equal(flag == 0, body.Descendants<W.CharacterScale>().Any(scale => scale.Val == 110));
                 Assert.Equal(flag == 0, body.Descendants<W.SpacingBetweenLines>().Any(spacing => spacing.Line == "288"));

@@ -74,13 +74,15 @@ namespace FileTools
             }
             else if (dWidth > A3_WIDTH && dWidth <= A2_WIDTH)
             {
-                setupMdoc.PaperSize = PaperSize.Legal;
+                setupMdoc.PaperSize = PaperSize.Ledger;
                 setupMdoc.LeftMargin = 0;
                 setupMdoc.RightMargin = 0; 
+                setupMdoc.TopMargin = 0;
+                setupMdoc.BottomMargin = 0;
             }
             else
             {
-                setupMdoc.PaperSize = PaperSize.Legal;
+                setupMdoc.PaperSize = PaperSize.Ledger;
                 setupMdoc.LeftMargin = 0;
                 setupMdoc.RightMargin = 0;
                 setupMdoc.TopMargin = 0;
@@ -142,13 +144,15 @@ namespace FileTools
             }
             else if (dWidth > A3_WIDTH && dWidth <= A2_WIDTH)
             {
-                setupMdoc.PaperSize = PaperSize.Legal;
+                setupMdoc.PaperSize = PaperSize.Ledger;
                 setupMdoc.LeftMargin = 0;
                 setupMdoc.RightMargin = 0;
+                setupMdoc.TopMargin = 0;
+                setupMdoc.BottomMargin = 0;
             }
             else
             {
-                setupMdoc.PaperSize = PaperSize.Legal;
+                setupMdoc.PaperSize = PaperSize.Ledger;
                 setupMdoc.LeftMargin = 0;
                 setupMdoc.RightMargin = 0;
                 setupMdoc.TopMargin = 0;
