@@ -126,6 +126,8 @@ namespace FileConvert
                 AsposeLog.progress(100);
                 temppdfDoc.FreeMemory(); //清除缓存
                 temppdfDoc.Dispose(); //销毁对象
+                pdfDoc.FreeMemory();
+                pdfDoc.Dispose();
                 AsposeLog.success();
                 return 1;
             }
@@ -409,6 +411,7 @@ namespace FileConvert
             {
                 AsposeLog.progress(10);
                 Document pdfDocT = new Document();
+                List<Document> sources = new List<Document>();
                 int allNum = fileList.Count;
                 int convNum = 0;
                 foreach (var item in fileList)
@@ -417,6 +420,7 @@ namespace FileConvert
                     string filepath = strs[0];
                     string pwd = strs.Length > 1 ? strs[1] : "";
                     Document pdfDoc = new Document(filepath, string.IsNullOrEmpty(pwd) ? "" : pwd);
+                    sources.Add(pdfDoc);
                     List<int> p_arr = Util.ParsePage(strs.Length > 2 ? strs[2] : "", pdfDoc.Pages.Count, filepath, pwd);
                     if (p_arr == null || p_arr.Count < 1)
                     {
@@ -439,6 +443,10 @@ namespace FileConvert
                 AsposeLog.progress(100);
                 pdfDocT.FreeMemory(); //清除缓存
                 pdfDocT.Dispose(); //销毁对象               
+                foreach (Document source in sources)
+                {
+                    source.Dispose();
+                }
                 AsposeLog.success();
                 return 1;
             }
@@ -536,6 +544,7 @@ namespace FileConvert
                             {
                                 MemoryStream stream1 = new MemoryStream();
                                 imagelist[i].Save(stream1, ImageFormat.Jpeg);
+                                stream1.Position = 0;
                                 Image img = Image.FromStream(stream1);
                                 string curimgpath = string.Format("{0}{1}_{2}", outPath, curPage, i);
                                 if (fileExt == "wmf")
@@ -566,6 +575,8 @@ namespace FileConvert
                                 {
                                     img.Save(curimgpath + ".emf", ImageFormat.Emf);
                                 }
+                                img.Dispose();
+                                stream1.Dispose();
                             }
                             catch { }
                         }
@@ -614,7 +625,7 @@ namespace FileConvert
                     pdfDocH.Pages.Add(page);
                     page.FreeMemory(); //清除缓存
                     page.Dispose(); //销毁对象
-                    convNum += (curPage % 2);
+                    convNum++;
                     AsposeLog.progress(convNum * 80 / allNum + 10);
 
                 }
@@ -720,7 +731,7 @@ namespace FileConvert
             {
 
                 pdfDocT.Pages.Add(pdfDoc.Pages[page]);
-                convNum += (page % 2);
+                convNum++;
                 AsposeLog.progress(convNum * 80 / allNum + 10);
             }
             pdfDocT.Save(outFile);

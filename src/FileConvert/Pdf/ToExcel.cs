@@ -117,7 +117,7 @@ namespace FileConvert
                     }
                     System.GC.Collect();
                 }
-                Aspose.Cells.SaveFormat cellformat = Path.GetExtension(outFile) == ".xlsx" ? SaveFormat.Xlsx : SaveFormat.Excel97To2003;
+                Aspose.Cells.SaveFormat cellformat = Path.GetExtension(outFile).ToLower() == ".xlsx" ? SaveFormat.Xlsx : SaveFormat.Excel97To2003;
                 workbook.Save(outFile, cellformat);
                 AsposeLog.progress(100);
                 pdfDoc.FreeMemory(); //清除缓存

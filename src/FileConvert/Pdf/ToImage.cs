@@ -110,6 +110,7 @@ namespace FileConvert
                     }
                     else
                     {
+                        pdfDoc.Dispose();
                         return 0;
                     }
                 }
