@@ -10,35 +10,35 @@ namespace FileConvert
         {
             try
             {
-                CommandArgs args2 = new CommandArgs(args);
-                string str = args2.check("type");
+                CommandArgs commandArgs = new CommandArgs(args);
+                string str = commandArgs.check("type");
                 Type type = (Type) int.Parse(str);
                 switch (type)
                 {
                     case Type.emPdfToFile:
-                        asposeToFile((AposePDF) int.Parse(args2.check("subType")), args2);
+                        asposeToFile((AsposePDF) int.Parse(commandArgs.check("subType")), commandArgs);
                         break;
 
                     case Type.emFileToPdf:
-                          asposeToPdf((AposeFile)int.Parse(args2.check("subType")), args2);
+                          asposeToPdf((AsposeFile)int.Parse(commandArgs.check("subType")), commandArgs);
                         break;
 
                     case Type.emPdfOperation:
-                        asposePdfOperation((AposeOpera) int.Parse(args2.check("subType")), args2);
+                        asposePdfOperation((AsposeOpera) int.Parse(commandArgs.check("subType")), commandArgs);
                         break;
 
                     case Type.emWriteToWord:
-                        AsposeToWord((AposeDoc) int.Parse(args2.check("subType")), args2);
+                        AsposeToWord((AsposeDoc) int.Parse(commandArgs.check("subType")), commandArgs);
                         break;
 
                     case Type.emGetFileInfo:
-                        GetFileCount(args2.check("input"),
-                         args2.value("filePwd", null));
+                        GetFileCount(commandArgs.check("input"),
+                         commandArgs.value("filePwd", null));
                         break;
 
                     case Type.emFileToWord:
                         License();
-                        ToWord.FileToWord(args2.check("input"), args2.check("output"));
+                        ToWord.FileToWord(commandArgs.check("input"), commandArgs.check("output"));
                         break;
                     default:
                         throw new Exception("不能识别的type类型");
@@ -50,34 +50,34 @@ namespace FileConvert
             }
         }
 
-        private static void asposeToFile(AposePDF subtype, CommandArgs args)
+        private static void asposeToFile(AsposePDF subtype, CommandArgs args)
         {
             AsposeLog.progress(2);
             License();
             switch (subtype)
             {
-                case AposePDF.emPdfToWord:
+                case AsposePDF.emPdfToWord:
                     new ToWord(args.check("input"), 
                         args.check("output"), 
                         args.value("pageRange", null), 
                         args.value("filePwd", null));
                     return;
 
-                case AposePDF.emPdfToExcel:
+                case AsposePDF.emPdfToExcel:
                     new ToExcel(args.check("input"),
                          args.check("output"),
                           args.value("pageRange", null),
                          args.value("filePwd", null));
                     return;
 
-                case AposePDF.emPdfToPPt:
+                case AsposePDF.emPdfToPPt:
                     new ToPpt(args.check("input"),
                          args.check("output"),
                           args.value("pageRange", null),
                          args.value("filePwd", null));
                     return;
 
-                case AposePDF.emPdfToImage:
+                case AsposePDF.emPdfToImage:
                     new ToImage(args.check("input"), //输入
                         args.check("output"),  //输出
                         args.value("fileExt", "png"), //图片格式
@@ -86,14 +86,14 @@ namespace FileConvert
                         300);
                     return;
 
-                case AposePDF.emPdfToHtml:
+                case AsposePDF.emPdfToHtml:
                     CToolPdf.PdfToHtml(args.check("input"), 
                         args.check("output"),
                         args.value("pageRange", null),
                         args.value("filePwd", null));
                     return;
 
-                case AposePDF.emPdfToText:
+                case AsposePDF.emPdfToText:
                     CToolPdf.PdfToTxt(args.check("input"),
                         args.value("pageRange", null),
                          args.value("filePwd", null),
@@ -105,36 +105,36 @@ namespace FileConvert
             }
         }
 
-        private static void asposeToPdf(AposeFile subtype, CommandArgs args)
+        private static void asposeToPdf(AsposeFile subtype, CommandArgs args)
         {
             AsposeLog.progress(2);
             License();
             switch (subtype)
             {
-                case AposeFile.emWordToPDF:
+                case AsposeFile.emWordToPDF:
                     new ToPdf(args.check("input"),
                          args.check("output"),
                           args.value("pageRange", null));
                     return;
 
-                case AposeFile.emExcelToPDF:
+                case AsposeFile.emExcelToPDF:
                     new ToPdf(args.check("input"), 
                         args.check("output"), 
                         args.value("pageRange", null));
                     return;
 
-                case AposeFile.emPPtToPDF:
+                case AsposeFile.emPPtToPDF:
                     new ToPdf(args.check("input"),
                          args.check("output"), 
                          args.value("pageRange", null));
                     return;
 
-                case AposeFile.emImageToPDF:
+                case AsposeFile.emImageToPDF:
                     ToPdf.ImageAddToPdf(
                         args.check("input"), args.check("output"));
                     return;
 
-                case AposeFile.emImagesToPDF:
+                case AsposeFile.emImagesToPDF:
                     ImagesMergeToPDF(args.check("input"), 
                         args.check("output"));
                     return;
@@ -143,17 +143,17 @@ namespace FileConvert
             }
         }
 
-        private static void asposePdfOperation(AposeOpera subtype, CommandArgs args)
+        private static void asposePdfOperation(AsposeOpera subtype, CommandArgs args)
         {
             AsposeLog.progress(2);
             License();
             switch (subtype)
             {
-                case AposeOpera.emMergePDF:
+                case AsposeOpera.emMergePDF:
                     MergeToPdf(args.check("input"), args.check("output"));
                     return;
 
-                case AposeOpera.emCompressPDF:
+                case AsposeOpera.emCompressPDF:
                     CToolPdf.Pdf_compress(args.check("input"),
                         args.check("output"),
                          args.value("pageRange", null),
@@ -161,20 +161,20 @@ namespace FileConvert
                          int.Parse(args.value("quality","30")));
                     return;
 
-                case AposeOpera.emSplitPDF:
+                case AsposeOpera.emSplitPDF:
                     CToolPdf.Split(args.check("input"),
                         args.check("output"),
                         args.value("pageRange", null),
                         args.value("filePwd", null));
                     return;
 
-                case AposeOpera.emDecryptPDF:
+                case AsposeOpera.emDecryptPDF:
                     CToolPdf.Decode(args.check("input"),
                        args.check("output"),
                         args.value("filePwd", null));
                     return;
 
-                case AposeOpera.emPickPDF:
+                case AsposeOpera.emPickPDF:
                     CToolPdf.Pdf_getimg(args.check("input"),
                         args.check("output"),
                         args.value("pageRange", null), 
@@ -187,16 +187,16 @@ namespace FileConvert
             }
         }
 
-        private static void AsposeToWord(AposeDoc subType, CommandArgs args)
+        private static void AsposeToWord(AsposeDoc subType, CommandArgs args)
         {
             License();
             switch (subType)
             {
-                case AposeDoc.emSaveToDoc:
+                case AsposeDoc.emSaveToDoc:
                     SaveToDoc(args);
                     break;
 
-                case AposeDoc.emMergeToDoc:
+                case AsposeDoc.emMergeToDoc:
                     MergeToDoc(args);
                     break;
             }
@@ -226,8 +226,8 @@ namespace FileConvert
 
         private static void ImagesMergeToPDF(string files, string outputFile)
         {
-            List<string> item = new List<string>(files.Split(new char[] { '|' }));
-            ToPdf.ImageToPdf(outputFile, item);
+            List<string> imageList = new List<string>(files.Split(new char[] { '|' }));
+            ToPdf.ImageToPdf(outputFile, imageList);
             AsposeLog.success();
         }
 
@@ -293,7 +293,7 @@ namespace FileConvert
         }
 
         #region 枚举值
-        private enum AposeDoc
+        private enum AsposeDoc
         {
             emUnkown,
             //写入到word
@@ -303,7 +303,7 @@ namespace FileConvert
             emMergeToDoc
         }
 
-        private enum AposeFile
+        private enum AsposeFile
         {
             emUnkown,
             emWordToPDF,
@@ -313,7 +313,7 @@ namespace FileConvert
             emImagesToPDF
         }
 
-        private enum AposeOpera
+        private enum AsposeOpera
         {
             emUnkown,
             emMergePDF,
@@ -323,7 +323,7 @@ namespace FileConvert
             emPickPDF
         }
 
-        private enum AposePDF
+        private enum AsposePDF
         {
             emUnkown,
             emPdfToWord,

@@ -66,9 +66,9 @@ class ToPdf
             AsposeLog.progress(30);
             pdfStream.Flush();
             AsposeLog.progress(40);
-            var arrPages = new Aspose.Pdf.Document(pdfStream);
+            var pdfDoc = new Aspose.Pdf.Document(pdfStream);
             AsposeLog.progress(50);
-            CToolPdf.Split(arrPages, sOutFile, pageRange, sInFile,"");
+            CToolPdf.Split(pdfDoc, sOutFile, pageRange, sInFile,"");
             AsposeLog.progress(80);
        
 
@@ -76,8 +76,8 @@ class ToPdf
             pdfStream.Close();
             pdfStream.Dispose();
 
-            arrPages.FreeMemory();
-            arrPages.Dispose();
+            pdfDoc.FreeMemory();
+            pdfDoc.Dispose();
 
 
 
@@ -197,9 +197,9 @@ class ToPdf
 
             if (pix > maxImagePix)
             {
-                double current = Math.Sqrt((pix) * 1.0 / maxImagePix);
-                width = (int)(width / current);
-                height = (int)(height / current);
+                double scale = Math.Sqrt((pix) * 1.0 / maxImagePix);
+                width = (int)(width / scale);
+                height = (int)(height / scale);
                 Bitmap newImg = new Bitmap(width, height, PixelFormat.Format32bppArgb);
                 Graphics g = Graphics.FromImage(newImg);
                 g.DrawImage(image, new System.Drawing.Rectangle(0, 0, width, height));
@@ -225,18 +225,18 @@ class ToPdf
             image2.ImageStream = ms;
 
             newPage.Paragraphs.Add(image2);
-            string temppath = Path.Combine(tempPath, string.Format("{0}.pdf", Guid.NewGuid()));
-            destDoc.Save(temppath);
+            string tempFile = Path.Combine(tempPath, string.Format("{0}.pdf", Guid.NewGuid()));
+            destDoc.Save(tempFile);
             AsposeLog.progress(80);
             destDoc.FreeMemory();
             destDoc.Dispose();
 
-            int iResult = CToolPdf.MergeToPdf(temppath,"1","", outFile);
+            int iResult = CToolPdf.MergeToPdf(tempFile,"1","", outFile);
 
             AsposeLog.progress(100);
-            if (File.Exists(temppath))
+            if (File.Exists(tempFile))
             {
-                File.Delete(temppath);
+                File.Delete(tempFile);
             }
             Directory.Delete(tempPath);
             AsposeLog.success();
@@ -276,9 +276,9 @@ class ToPdf
                 long maxImagePix = 100000000;
                 if (pix > maxImagePix)
                 {
-                    double current = Math.Sqrt((pix) * 1.0 / maxImagePix);
-                    width = (int)(width / current);
-                    height = (int)(height / current);
+                    double scale = Math.Sqrt((pix) * 1.0 / maxImagePix);
+                    width = (int)(width / scale);
+                    height = (int)(height / scale);
                     Bitmap newImg = new Bitmap(width, height, PixelFormat.Format32bppArgb);
                     Graphics g = Graphics.FromImage(newImg);
                     g.DrawImage(image, new System.Drawing.Rectangle(0, 0, width, height));
@@ -305,9 +305,9 @@ class ToPdf
                 image2.ImageStream = ms;
 
                 newPage.Paragraphs.Add(image2);
-                string temppath = string.Format("{0}\\{1}.pdf", tempPath, i);
-                pdfList.Add(temppath);
-                destDoc.Save(temppath);
+                string tempFile = string.Format("{0}\\{1}.pdf", tempPath, i);
+                pdfList.Add(tempFile);
+                destDoc.Save(tempFile);
                 destDoc.FreeMemory();
                 destDoc.Dispose();
 

@@ -46,9 +46,9 @@ class ToWord
     {
         AsposeLog.progress(2);
 
-        string entra = Path.GetExtension(files).ToLower();
+        string ext = Path.GetExtension(files).ToLower();
 
-        switch (entra)
+        switch (ext)
         {
             case ".doc":
                 Aspose.Words.Document awdoc = new Aspose.Words.Document(files);
@@ -217,7 +217,7 @@ class ToWord
 
     }
 
-    public int PdfToWord2(string files, string outFile, string pageRange, string filePwd)
+    public int PdfToWordTextbox(string files, string outFile, string pageRange, string filePwd)
     { 
       try
         {

@@ -31,13 +31,13 @@ internal class Util
                 int countInt = CToolPage.intResult;
 
                 // 大部分错误时都会返回0，这里最多重试5次
-                int iThreadCount = 5;
+                int iRetryCount = 5;
 
-                while (countInt == 0 && iThreadCount>0)
+                while (countInt == 0 && iRetryCount>0)
                 {
                     CToolPage.GetPageCount(fileName, pwd,false);
                     countInt = CToolPage.intResult;
-                    iThreadCount--;
+                    iRetryCount--;
                 
                 }
 

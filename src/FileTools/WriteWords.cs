@@ -171,14 +171,14 @@ namespace FileTools
             int nLastRightBJ = 0;
             int nLastBottomBJ = 0;
             int nHangGao = 24;
-            bool bi = true;
+            bool bFirst = true;
             foreach (var word in words)
             {          
                 string strText = word.WordText;
 
-                if(bi)
+                if(bFirst)
                 {
-                    bi = false;
+                    bFirst = false;
                     nLastLeftBJ = word.Left;
                     nLastTopBJ = word.Top;
                     nLastRightBJ = word.Left + word.Width;
@@ -194,7 +194,7 @@ namespace FileTools
                     }
 
                     //填充左边的空格
-                    GetSpase_BJ(nLastLeftBJ, builder);
+                    GetSpace_BJ(nLastLeftBJ, builder);
 
                     //设置字体大小
                     double font_bj = GetMaxFont_BJ(word.Width * 72.0 / 96, word.Height * 72 / 96, strText);
@@ -215,7 +215,7 @@ namespace FileTools
                     if ((nLastBottomBJ_Two > nLastBottomBJ - nWaiMo_Cha && nLastBottomBJ_Two < nLastBottomBJ + nWaiMo_Cha)
                         || (nLastTopBJ_Two > nLastTopBJ - nWaiMo_Cha && nLastTopBJ_Two < nLastTopBJ + nWaiMo_Cha))
                     {
-                        GetSpase_BJ(nLastLeftBJ_Two - nLastRightBJ, builder);
+                        GetSpace_BJ(nLastLeftBJ_Two - nLastRightBJ, builder);
                         double font_bj = GetMaxFont_BJ(word.Width * 72.0 / 96, word.Height * 72 / 96, strText);
                         builder.Font.Size = font_bj;
                         builder.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
@@ -235,7 +235,7 @@ namespace FileTools
                         nLastTopBJ = nLastTopBJ_Two;
                         nLastRightBJ = nLastRightBJ_Two;
                         nLastBottomBJ = nLastBottomBJ_Two;
-                        GetSpase_BJ(nLastLeftBJ_Two, builder);
+                        GetSpace_BJ(nLastLeftBJ_Two, builder);
                         double font_bj = GetMaxFont_BJ(word.Width * 72.0 / 96, word.Height * 72 / 96, strText);
                         builder.Font.Size = font_bj;
                         builder.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
@@ -265,7 +265,7 @@ namespace FileTools
 
             return dFontSize;
         }
-        static string GetSpase_BJ(int nWidth,DocumentBuilder builder)
+        static string GetSpace_BJ(int nWidth,DocumentBuilder builder)
         {
             builder.Font.Size = 10.0;
             string strResult = "";
@@ -312,10 +312,10 @@ namespace FileTools
 
             return shape;
         }
-        static double ST_GetFontSize_Width_BJ(double dWidth, int nSongTiCount, int nSongTiChConut)
+        static double ST_GetFontSize_Width_BJ(double dWidth, int nSongTiChCount, int nSongTiEnCount)
         {
             double dFontSize = 12;
-            dFontSize = (double)(dWidth * 72.0 / 96.0 / (nSongTiCount + nSongTiChConut));
+            dFontSize = (double)(dWidth * 72.0 / 96.0 / (nSongTiChCount + nSongTiEnCount));
             double[] arrFontLaw = new double[] { 6.5, 7.5, 8, 9, 10, 10.5, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 26 };
             for (int i = 0; i < 22; i++)
             {
@@ -332,10 +332,10 @@ namespace FileTools
             GC.Collect();
             return dFontSize;
         }
-        static double ST_GetFontSize_Width_PB(double dWidth, int nSongTiCount, int nSongTiChConut)
+        static double ST_GetFontSize_Width_PB(double dWidth, int nSongTiChCount, int nSongTiEnCount)
         {
             double dFontSize = 12;
-            dFontSize = (double)(dWidth * 72.0 / 96.0 / (nSongTiCount + nSongTiChConut));
+            dFontSize = (double)(dWidth * 72.0 / 96.0 / (nSongTiChCount + nSongTiEnCount));
             double[] arrFontLaw = new double[] { 6.5, 7.5, 8, 9, 10, 10.5, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 26 };
             for (int i = 0; i < 22; i++)
             {

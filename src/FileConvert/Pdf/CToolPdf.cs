@@ -64,11 +64,11 @@ namespace FileConvert
         /// 1是成功，0是失败，2是压缩后的文件比源文件大
         public static int Compress(string pdfFile, string outFile, int Quality, string filePwd, string waterTxt, int waterPageNum)
         {
-            int retint = Compress1(pdfFile, outFile, Quality, filePwd, waterTxt, waterPageNum);
+            int retint = CompressWhole(pdfFile, outFile, Quality, filePwd, waterTxt, waterPageNum);
             System.GC.Collect();
             if (retint == 0)
             {
-                retint = Compress2(pdfFile, outFile, Quality, filePwd, waterTxt, waterPageNum);
+                retint = CompressByPage(pdfFile, outFile, Quality, filePwd, waterTxt, waterPageNum);
             }
             return retint;
         }
@@ -136,7 +136,7 @@ namespace FileConvert
                 throw ex;
             }
         }
-        public static int Compress1(string pdfFile, string outFile, int Quality,string filePwd, string waterTxt, int waterPageNum)
+        public static int CompressWhole(string pdfFile, string outFile, int Quality,string filePwd, string waterTxt, int waterPageNum)
         {
             if (!File.Exists(pdfFile))
             {
@@ -214,7 +214,7 @@ namespace FileConvert
             }
             return retint;
         }
-        public static int Compress2(string pdfFile, string outFile, int Quality, string filePwd, string waterTxt, int waterPageNum)
+        public static int CompressByPage(string pdfFile, string outFile, int Quality, string filePwd, string waterTxt, int waterPageNum)
         {
             if (!File.Exists(pdfFile))
             {

@@ -39,7 +39,7 @@ namespace FileConvert
             string ext = Path.GetExtension(files).ToLower();
             if (ext == ".pdf")
             {
-                intResult = PdfToExccel(files, outFile, pageRange, filePwd);
+                intResult = PdfToExcel(files, outFile, pageRange, filePwd);
             }
         }
         /// <summary>
@@ -50,7 +50,7 @@ namespace FileConvert
         /// <param name="pageRange"></param>
         /// <param name="filePwd"></param>
         /// <returns></returns>
-        public static int PdfToExccel(string files, string outFile, string pageRange, string filePwd)
+        public static int PdfToExcel(string files, string outFile, string pageRange, string filePwd)
         {
             try
             {
@@ -85,9 +85,9 @@ namespace FileConvert
 
                         newPdfDoc.Save(tempms, saveOptions);
 
-                        Workbook wookTemp = new Workbook(tempms);
-                        workbook.Worksheets.Add(page.ToString()).Copy(wookTemp.Worksheets[0]);
-                        wookTemp.Dispose();
+                        Workbook workbookTemp = new Workbook(tempms);
+                        workbook.Worksheets.Add(page.ToString()).Copy(workbookTemp.Worksheets[0]);
+                        workbookTemp.Dispose();
                         newPdfDoc.FreeMemory(); //清除缓存
                         newPdfDoc.Dispose(); //销毁对象
                         tempms.Close();
@@ -106,9 +106,9 @@ namespace FileConvert
                         }
                         else
                         {
-                            Workbook wookTemp = new Workbook(tempms);
-                            workbook.Worksheets.Add(page.ToString()).Copy(wookTemp.Worksheets[0]);
-                            wookTemp.Dispose();
+                            Workbook workbookTemp = new Workbook(tempms);
+                            workbook.Worksheets.Add(page.ToString()).Copy(workbookTemp.Worksheets[0]);
+                            workbookTemp.Dispose();
                         }
                         tempms.Close();
                         tempms.Dispose();

@@ -75,37 +75,37 @@ namespace FileConvert
                 {
                     convNum++;
                     string tempFile = string.Format("{0}{1}", outPath, cPage);
-                    string ext = "";
+                    string imageFile = "";
                     if (SaveExt.ToLower() == "bmp")
                     {
-                        ext = tempFile + ".bmp";
-                        new Aspose.Pdf.Devices.BmpDevice(resolution).Process(pdfDoc.Pages[cPage], ext);
+                        imageFile = tempFile + ".bmp";
+                        new Aspose.Pdf.Devices.BmpDevice(resolution).Process(pdfDoc.Pages[cPage], imageFile);
                         AsposeLog.progress(convNum * 80 / allNum + 10);
                     }
                     else if (SaveExt.ToLower() == "jpg")
                     {
-                        ext = tempFile + ".jpg";
-                        new Aspose.Pdf.Devices.JpegDevice(resolution, 100).Process(pdfDoc.Pages[cPage], ext);
+                        imageFile = tempFile + ".jpg";
+                        new Aspose.Pdf.Devices.JpegDevice(resolution, 100).Process(pdfDoc.Pages[cPage], imageFile);
                         AsposeLog.progress(convNum * 80 / allNum + 10);
                     }
                     else if (SaveExt.ToLower() == "png")
                     {
                         double width = pdfDoc.Pages[cPage].GetPageRect(false).Width; //page width in points
                         double height = pdfDoc.Pages[cPage].GetPageRect(false).Height; //page height in points
-                        ext = tempFile + ".png";
-                        new Aspose.Pdf.Devices.PngDevice(resolution).Process(pdfDoc.Pages[cPage], ext);
+                        imageFile = tempFile + ".png";
+                        new Aspose.Pdf.Devices.PngDevice(resolution).Process(pdfDoc.Pages[cPage], imageFile);
                         AsposeLog.progress(convNum * 80 / allNum + 10);
                     }
                     else if (SaveExt.ToLower() == "gif")
                     {
-                        ext = tempFile + ".gif";
-                        new Aspose.Pdf.Devices.GifDevice(resolution).Process(pdfDoc.Pages[cPage], ext);
+                        imageFile = tempFile + ".gif";
+                        new Aspose.Pdf.Devices.GifDevice(resolution).Process(pdfDoc.Pages[cPage], imageFile);
                         AsposeLog.progress(convNum * 80 / allNum + 10);
                     }
                     else if (SaveExt.ToLower() == "emf")
                     {
-                        ext = tempFile + ".emf";
-                        new Aspose.Pdf.Devices.EmfDevice(resolution).Process(pdfDoc.Pages[cPage], ext);
+                        imageFile = tempFile + ".emf";
+                        new Aspose.Pdf.Devices.EmfDevice(resolution).Process(pdfDoc.Pages[cPage], imageFile);
                         AsposeLog.progress(convNum * 80 / allNum + 10);
                     }
                     else
