@@ -11,34 +11,34 @@ namespace FileConvert
             try
             {
                 CommandArgs commandArgs = new CommandArgs(args);
-                string str = commandArgs.check("type");
+                string str = commandArgs.check(CommandKey.Type);
                 Type type = (Type) int.Parse(str);
                 switch (type)
                 {
                     case Type.emPdfToFile:
-                        asposeToFile((AsposePDF) int.Parse(commandArgs.check("subType")), commandArgs);
+                        asposeToFile((AsposePDF) int.Parse(commandArgs.check(CommandKey.SubType)), commandArgs);
                         break;
 
                     case Type.emFileToPdf:
-                          asposeToPdf((AsposeFile)int.Parse(commandArgs.check("subType")), commandArgs);
+                          asposeToPdf((AsposeFile)int.Parse(commandArgs.check(CommandKey.SubType)), commandArgs);
                         break;
 
                     case Type.emPdfOperation:
-                        asposePdfOperation((AsposeOpera) int.Parse(commandArgs.check("subType")), commandArgs);
+                        asposePdfOperation((AsposeOpera) int.Parse(commandArgs.check(CommandKey.SubType)), commandArgs);
                         break;
 
                     case Type.emWriteToWord:
-                        AsposeToWord((AsposeDoc) int.Parse(commandArgs.check("subType")), commandArgs);
+                        AsposeToWord((AsposeDoc) int.Parse(commandArgs.check(CommandKey.SubType)), commandArgs);
                         break;
 
                     case Type.emGetFileInfo:
-                        GetFileCount(commandArgs.check("input"),
-                         commandArgs.value("filePwd", null));
+                        GetFileCount(commandArgs.check(CommandKey.Input),
+                         commandArgs.value(CommandKey.FilePwd, null));
                         break;
 
                     case Type.emFileToWord:
                         License();
-                        ToWord.FileToWord(commandArgs.check("input"), commandArgs.check("output"));
+                        ToWord.FileToWord(commandArgs.check(CommandKey.Input), commandArgs.check(CommandKey.Output));
                         break;
                     default:
                         throw new Exception("不能识别的type类型");
@@ -57,47 +57,47 @@ namespace FileConvert
             switch (subtype)
             {
                 case AsposePDF.emPdfToWord:
-                    new ToWord(args.check("input"), 
-                        args.check("output"), 
-                        args.value("pageRange", null), 
-                        args.value("filePwd", null));
+                    new ToWord(args.check(CommandKey.Input), 
+                        args.check(CommandKey.Output), 
+                        args.value(CommandKey.PageRange, null), 
+                        args.value(CommandKey.FilePwd, null));
                     return;
 
                 case AsposePDF.emPdfToExcel:
-                    new ToExcel(args.check("input"),
-                         args.check("output"),
-                          args.value("pageRange", null),
-                         args.value("filePwd", null));
+                    new ToExcel(args.check(CommandKey.Input),
+                         args.check(CommandKey.Output),
+                          args.value(CommandKey.PageRange, null),
+                         args.value(CommandKey.FilePwd, null));
                     return;
 
                 case AsposePDF.emPdfToPPt:
-                    new ToPpt(args.check("input"),
-                         args.check("output"),
-                          args.value("pageRange", null),
-                         args.value("filePwd", null));
+                    new ToPpt(args.check(CommandKey.Input),
+                         args.check(CommandKey.Output),
+                          args.value(CommandKey.PageRange, null),
+                         args.value(CommandKey.FilePwd, null));
                     return;
 
                 case AsposePDF.emPdfToImage:
-                    new ToImage(args.check("input"), //输入
-                        args.check("output"),  //输出
-                        args.value("fileExt", "png"), //图片格式
-                        args.value("pageRange", null), //页码
-                        args.value("filePwd", null), //口令
+                    new ToImage(args.check(CommandKey.Input), //输入
+                        args.check(CommandKey.Output),  //输出
+                        args.value(CommandKey.FileExt, "png"), //图片格式
+                        args.value(CommandKey.PageRange, null), //页码
+                        args.value(CommandKey.FilePwd, null), //口令
                         300);
                     return;
 
                 case AsposePDF.emPdfToHtml:
-                    CToolPdf.PdfToHtml(args.check("input"), 
-                        args.check("output"),
-                        args.value("pageRange", null),
-                        args.value("filePwd", null));
+                    CToolPdf.PdfToHtml(args.check(CommandKey.Input), 
+                        args.check(CommandKey.Output),
+                        args.value(CommandKey.PageRange, null),
+                        args.value(CommandKey.FilePwd, null));
                     return;
 
                 case AsposePDF.emPdfToText:
-                    CToolPdf.PdfToTxt(args.check("input"),
-                        args.value("pageRange", null),
-                         args.value("filePwd", null),
-                         args.check("output"));
+                    CToolPdf.PdfToTxt(args.check(CommandKey.Input),
+                        args.value(CommandKey.PageRange, null),
+                         args.value(CommandKey.FilePwd, null),
+                         args.check(CommandKey.Output));
                     return;
 
                 default:
@@ -112,31 +112,31 @@ namespace FileConvert
             switch (subtype)
             {
                 case AsposeFile.emWordToPDF:
-                    new ToPdf(args.check("input"),
-                         args.check("output"),
-                          args.value("pageRange", null));
+                    new ToPdf(args.check(CommandKey.Input),
+                         args.check(CommandKey.Output),
+                          args.value(CommandKey.PageRange, null));
                     return;
 
                 case AsposeFile.emExcelToPDF:
-                    new ToPdf(args.check("input"), 
-                        args.check("output"), 
-                        args.value("pageRange", null));
+                    new ToPdf(args.check(CommandKey.Input), 
+                        args.check(CommandKey.Output), 
+                        args.value(CommandKey.PageRange, null));
                     return;
 
                 case AsposeFile.emPPtToPDF:
-                    new ToPdf(args.check("input"),
-                         args.check("output"), 
-                         args.value("pageRange", null));
+                    new ToPdf(args.check(CommandKey.Input),
+                         args.check(CommandKey.Output), 
+                         args.value(CommandKey.PageRange, null));
                     return;
 
                 case AsposeFile.emImageToPDF:
                     ToPdf.ImageAddToPdf(
-                        args.check("input"), args.check("output"));
+                        args.check(CommandKey.Input), args.check(CommandKey.Output));
                     return;
 
                 case AsposeFile.emImagesToPDF:
-                    ImagesMergeToPDF(args.check("input"), 
-                        args.check("output"));
+                    ImagesMergeToPDF(args.check(CommandKey.Input), 
+                        args.check(CommandKey.Output));
                     return;
                 default:
                     throw new Exception("不能识别的subType类型");
@@ -150,36 +150,36 @@ namespace FileConvert
             switch (subtype)
             {
                 case AsposeOpera.emMergePDF:
-                    MergeToPdf(args.check("input"), args.check("output"));
+                    MergeToPdf(args.check(CommandKey.Input), args.check(CommandKey.Output));
                     return;
 
                 case AsposeOpera.emCompressPDF:
-                    CToolPdf.Pdf_compress(args.check("input"),
-                        args.check("output"),
-                         args.value("pageRange", null),
-                         args.value("filePwd", null),
-                         int.Parse(args.value("quality","30")));
+                    CToolPdf.Pdf_compress(args.check(CommandKey.Input),
+                        args.check(CommandKey.Output),
+                         args.value(CommandKey.PageRange, null),
+                         args.value(CommandKey.FilePwd, null),
+                         int.Parse(args.value(CommandKey.Quality,"30")));
                     return;
 
                 case AsposeOpera.emSplitPDF:
-                    CToolPdf.Split(args.check("input"),
-                        args.check("output"),
-                        args.value("pageRange", null),
-                        args.value("filePwd", null));
+                    CToolPdf.Split(args.check(CommandKey.Input),
+                        args.check(CommandKey.Output),
+                        args.value(CommandKey.PageRange, null),
+                        args.value(CommandKey.FilePwd, null));
                     return;
 
                 case AsposeOpera.emDecryptPDF:
-                    CToolPdf.Decode(args.check("input"),
-                       args.check("output"),
-                        args.value("filePwd", null));
+                    CToolPdf.Decode(args.check(CommandKey.Input),
+                       args.check(CommandKey.Output),
+                        args.value(CommandKey.FilePwd, null));
                     return;
 
                 case AsposeOpera.emPickPDF:
-                    CToolPdf.Pdf_getimg(args.check("input"),
-                        args.check("output"),
-                        args.value("pageRange", null), 
-                        args.value("fileExt", null),
-                        args.value("filePwd", null));
+                    CToolPdf.Pdf_getimg(args.check(CommandKey.Input),
+                        args.check(CommandKey.Output),
+                        args.value(CommandKey.PageRange, null), 
+                        args.value(CommandKey.FileExt, null),
+                        args.value(CommandKey.FilePwd, null));
                     return;
 
                 default:
@@ -204,20 +204,20 @@ namespace FileConvert
 
         private static void SaveToDoc(CommandArgs args)
         {
-            string outPath = args.check("output");
-            int pageWidth = int.Parse(args.check("width"));
+            string outPath = args.check(CommandKey.Output);
+            int pageWidth = int.Parse(args.check(CommandKey.Width));
 
-            int flag = int.Parse(args.value("flag", "0"));
-            int count = int.Parse(args.value("count","0"));
+            int flag = int.Parse(args.value(CommandKey.Flag, "0"));
+            int count = int.Parse(args.value(CommandKey.Count,"0"));
             List<FileTools.WordsLocation> wordsLocations = new List<FileTools.WordsLocation>();
             for (int i = 0; i < count; i++)
             {
                 FileTools.WordsLocation location = new FileTools.WordsLocation();
-                location.WordText = args.value(string.Format("{0}-{1}", "words", i), null);
-                location.Left = int.Parse(args.value(string.Format("{0}-{1}", "left", i), null));
-                location.Top = int.Parse(args.value(string.Format("{0}-{1}", "top", i), null));
-                location.Width = int.Parse(args.value(string.Format("{0}-{1}", "width", i), null));
-                location.Height = int.Parse(args.value(string.Format("{0}-{1}", "height", i), null));
+                location.WordText = args.value(string.Format("{0}-{1}", CommandKey.Words, i), null);
+                location.Left = int.Parse(args.value(string.Format("{0}-{1}", CommandKey.Left, i), null));
+                location.Top = int.Parse(args.value(string.Format("{0}-{1}", CommandKey.Top, i), null));
+                location.Width = int.Parse(args.value(string.Format("{0}-{1}", CommandKey.Width, i), null));
+                location.Height = int.Parse(args.value(string.Format("{0}-{1}", CommandKey.Height, i), null));
                 wordsLocations.Add(location);
             }
             
@@ -233,8 +233,8 @@ namespace FileConvert
 
         private static void MergeToDoc(CommandArgs args)
         {
-            string outPath = args.value("output", null);
-            string input = args.check("input");
+            string outPath = args.value(CommandKey.Output, null);
+            string input = args.check(CommandKey.Input);
           
             FileTools.WriteWords.merge(input.Split(new char[] { '|' }), outPath);
         }
