@@ -11,8 +11,7 @@ namespace FileConvert
             try
             {
                 CommandArgs commandArgs = new CommandArgs(args);
-                string str = commandArgs.check(CommandKey.Type);
-                Type type = (Type) int.Parse(str);
+                Type type = (Type) int.Parse(commandArgs.check(CommandKey.Type));
                 switch (type)
                 {
                     case Type.emPdfToFile:

@@ -135,9 +135,7 @@ namespace FileTools
         /// <returns></returns>
         public Int32 FileToPdf(string inputFile, string outputFile, string pageRange)
         {
-            var toPdf = new ToPdf(inputFile, outputFile, pageRange);
-            int res = toPdf.intResult;
-            return res;
+            return new ToPdf(inputFile, outputFile, pageRange).intResult;
         }
         /// <summary>
         /// 文本文件转换为Pdf文件

@@ -314,10 +314,9 @@ namespace FileTools
         }
         static double ST_GetFontSize_Width_BJ(double dWidth, int nSongTiChCount, int nSongTiEnCount)
         {
-            double dFontSize = 12;
-            dFontSize = (double)(dWidth * 72.0 / 96.0 / (nSongTiChCount + nSongTiEnCount));
+            double dFontSize = dWidth * 72.0 / 96.0 / (nSongTiChCount + nSongTiEnCount);
             double[] arrFontLaw = new double[] { 6.5, 7.5, 8, 9, 10, 10.5, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 26 };
-            for (int i = 0; i < 22; i++)
+            for (int i = 0; i < arrFontLaw.Length; i++)
             {
                 if (dFontSize > arrFontLaw[i])
                 {
@@ -334,10 +333,9 @@ namespace FileTools
         }
         static double ST_GetFontSize_Width_PB(double dWidth, int nSongTiChCount, int nSongTiEnCount)
         {
-            double dFontSize = 12;
-            dFontSize = (double)(dWidth * 72.0 / 96.0 / (nSongTiChCount + nSongTiEnCount));
+            double dFontSize = dWidth * 72.0 / 96.0 / (nSongTiChCount + nSongTiEnCount);
             double[] arrFontLaw = new double[] { 6.5, 7.5, 8, 9, 10, 10.5, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 26 };
-            for (int i = 0; i < 22; i++)
+            for (int i = 0; i < arrFontLaw.Length; i++)
             {
                 if (dFontSize > arrFontLaw[i])
                 {

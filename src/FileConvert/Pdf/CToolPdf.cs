@@ -517,7 +517,6 @@ namespace FileConvert
         /// <returns></returns>
         public static int Pdf_getimg(string pdfFile, string outPath, string pageRange, string fileExt, string filePwd)
         {
-            int convCount = 0;
             AsposeLog.progress(10);
             Document pdfDoc = new Document(pdfFile, string.IsNullOrEmpty(filePwd) ? "" : filePwd);
             List<int> p_arr = Util.ParsePage(pageRange, pdfDoc.Pages.Count, pdfFile, filePwd);
@@ -584,10 +583,9 @@ namespace FileConvert
                     convNum++;
                     AsposeLog.progress(convNum * 80 / allNum + 10);
                 }
-                convCount = 1; //转换成功
                 AsposeLog.progress(100);
                 AsposeLog.success();
-                return convCount;
+                return 1; //转换成功
             }
             catch (Exception ex)
             {
@@ -602,7 +600,6 @@ namespace FileConvert
         /// <returns>1是成功，0是失败</returns>
         public static int PdfToHtml(string pdfFile, string outFile, string pageRange, string filePwd)
         {
-            int convCount = 0;
             try
             {
                 AsposeLog.progress(10);
@@ -632,9 +629,8 @@ namespace FileConvert
                 pdfDocH.Save(outFile, Aspose.Pdf.SaveFormat.Html);
                 AsposeLog.progress(100);
                 pdfDocH.Dispose(); //销毁对象
-                convCount = 1; //转换成功
                 AsposeLog.success();
-                return convCount;
+                return 1; //转换成功
             }
             catch (Exception ex)
             {

@@ -90,8 +90,6 @@ namespace FileConvert
                     }
                     else if (SaveExt.ToLower() == "png")
                     {
-                        double width = pdfDoc.Pages[cPage].GetPageRect(false).Width; //page width in points
-                        double height = pdfDoc.Pages[cPage].GetPageRect(false).Height; //page height in points
                         imageFile = tempFile + ".png";
                         new Aspose.Pdf.Devices.PngDevice(resolution).Process(pdfDoc.Pages[cPage], imageFile);
                         AsposeLog.progress(convNum * 80 / allNum + 10);
