@@ -57,12 +57,12 @@ internal class Util
             // 获取每部分
             for (int i = 0; i < pagesList.Length; i++)
             {
-                int currentPageStr = 0;
-                if (!pagesList[i].Contains("-") && Int32.TryParse(pagesList[i].Trim(), out currentPageStr))
+                int currentPage = 0;
+                if (!pagesList[i].Contains("-") && Int32.TryParse(pagesList[i].Trim(), out currentPage))
                 {
-                    if (currentPageStr > 0 && (count == -1 || currentPageStr <= count))
+                    if (currentPage > 0 && (count == -1 || currentPage <= count))
                     {
-                        result.Add(currentPageStr);
+                        result.Add(currentPage);
                     }
                 }
                 else
